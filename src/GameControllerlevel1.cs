@@ -31,6 +31,10 @@ public class GameControllerlevel1 : MonoBehaviour {
 		Constants.TimeForWave = 240f;
 	
 		Constants.LevelCount=1;
+		// A fresh profile has level 1 unlocked, so completing it unlocks level 2.
+		if (PlayerPrefs.GetInt (Constants.PLAYER_PREF_LEVELS_UNLOCKED) == 0) {
+			PlayerPrefs.SetInt (Constants.PLAYER_PREF_LEVELS_UNLOCKED, 1);
+		}
 
 
 		Time.timeScale = 1f;
@@ -42,6 +46,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 		InitializeGameValues ();
 	}
 	void Update(){
+		Constants.TimeForWave -= Time.deltaTime;
 		EnemiesKillsText.text = NoOfEnemiesDestroyed.ToString() +"/"+	TargetNoOfLevelEnemies.ToString();
 		Debug.Log ("Player Health" + Constants.PlayerHealth);
 		// Below half health the overlay flashes, e.g. with a total of 100 it starts once health
@@ -62,7 +67,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 			Constants.IsLevelCompleted = true;
 				StartCoroutine (Levelcompletion ());
 		} 
-		else if ((Constants.PlayerHealth < 0) || (Constants.TimeForWave <= 0.5f)) {
+		else if ((Constants.PlayerHealth <= 0) || (Constants.TimeForWave <= 0.5f)) {
 			if (Constants.isGameOver == false) {
 				Constants.isGameOver = true;
 				GameOver ();
@@ -78,6 +83,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 		Constants.PlayerHealth = Constants.playerTotalHealth;
 		Constants.isGameOver = false;
 		Constants.isGamePaused = false;
+		Constants.IsLevelCompleted = false;
 
 		TargetNoOfLevelEnemies = 10;
 		NoOfEnemiesDestroyed = 0;
@@ -99,7 +105,8 @@ public class GameControllerlevel1 : MonoBehaviour {
 
 	/// <summary>
 	/// Each kill queues one replacement while fewer than the target have been spawned; soldiercount
-	/// starts at 2 for the soldiers already in the scene.
+	/// starts at 2 for the soldiers already in the scene and counts each spawn when it is queued, so
+	/// kills within the 10-second wait cannot queue spawns past the target.
 	/// </summary>
 	public void EnemyDestroyed(){
 		NoOfEnemiesDestroyed++;
@@ -174,17 +181,15 @@ public class GameControllerlevel1 : MonoBehaviour {
 	}
 	IEnumerator CreateNewSoldier2(){
 
+		soldiercount++;
 		yield return new WaitForSeconds(10f);	
 		GameObject clone = (GameObject)Instantiate(Soldier2prefab);
-		// soldiercount rises only after the 10-second delay, so kills within that window can queue
-		// extra spawns past the target.
-		soldiercount++;
 		}
 	IEnumerator CreateNewSoldier(){
 
+		soldiercount++;
 		yield return new WaitForSeconds(10f);	
 		GameObject	clone = (GameObject)Instantiate(SoldierPrefab);
-		 soldiercount++;
 	}
 	void StartNewLevel(){
 		StartNewWaveAnimation ();

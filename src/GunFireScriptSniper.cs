@@ -74,9 +74,8 @@ public class GunFireScriptSniper : MonoBehaviour
 					hit.collider.gameObject.GetComponentInParent<CivilFighterEnemyScript> ().MoveCompleted = false;
 					hit.collider.gameObject.GetComponentInParent<CivilFighterEnemyScript> ().SendMessage("InitailaizeDeath");
 					ZoomView.SetActive (false);
-					// Random.Range with int arguments excludes the upper bound, so r is 0 or 1
-					// only.
-					int r = Random.Range (0, 2);
+					// Random.Range with int arguments excludes the upper bound, so r is 0, 1 or 2.
+					int r = Random.Range (0, 3);
 					if (r == 0) {
 						hit.collider.gameObject.GetComponentInParent<CivilFighterEnemyScript> ().CivilFighterCamera.gameObject.SetActive (true);
 					} else if (r == 1) {
@@ -97,7 +96,7 @@ public class GunFireScriptSniper : MonoBehaviour
 				
 				}
 			}
-			if (hit.collider.tag == "EnemySoldierTowersHead") {
+			else if (hit.collider.tag == "EnemySoldierTowersHead") {
 				explosionPos=hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().gameObject.transform.position;
 				Debug.Log ("In colliding Enemy Soldier Head");
 				hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().SoldierHealth -= Constants.PlayerBulletFactorSniperGun;
@@ -107,7 +106,7 @@ public class GunFireScriptSniper : MonoBehaviour
 					hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().MoveCompleted = false;
 					hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().SendMessage("InitailaizeDeath");
 					ZoomView.SetActive (false);
-					int r = Random.Range (0, 2);
+					int r = Random.Range (0, 3);
 					if (r == 0) {
 						hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().CivilFighterCamera.gameObject.SetActive (true);
 					} else if (r == 1) {
@@ -125,7 +124,7 @@ public class GunFireScriptSniper : MonoBehaviour
 
 				}
 			}
-			if (hit.collider.tag == "EnemySoldierTowers") {
+			else if (hit.collider.tag == "EnemySoldierTowers") {
 				Debug.Log ("In colliding Enemy Soldier Body M9");
 				hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().SoldierHealth -= Constants.PlayerBulletFactorSniperGun;
 				if ((hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().SoldierHealth <= 0) && (hit.collider.gameObject.GetComponentInParent<EnemySoldier2Script> ().isDestroyed == false)) {
@@ -138,7 +137,7 @@ public class GunFireScriptSniper : MonoBehaviour
 				
 				}
 			}
-			if (hit.collider.tag == "EnemySoldierBody") {
+			else if (hit.collider.tag == "EnemySoldierBody") {
 				Debug.Log ("In colliding Enemy Soldier Body M9");
 
 				hit.collider.gameObject.GetComponentInParent<CivilFighterEnemyScript> ().SoldierHealth -= Constants.PlayerBulletFactorSniperGun;

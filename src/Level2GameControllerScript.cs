@@ -43,6 +43,7 @@ public class Level2GameControllerScript : MonoBehaviour {
 		InitializeGameValues ();
 	}
 	void Update(){
+		Constants.TimeForWave -= Time.deltaTime;
 		EnemiesKillsText.text = NoOfEnemiesDestroyed.ToString() +"/"+	TargetNoOfLevelEnemies.ToString();
 		Debug.Log ("Player Health" + Constants.PlayerHealth);
 		// Below half health the overlay flashes once per timer period, except during slow motion.
@@ -61,7 +62,7 @@ public class Level2GameControllerScript : MonoBehaviour {
 			Constants.IsLevelCompleted = true;
 			StartCoroutine (Levelcompletion ());
 		} 
-		else if ((Constants.PlayerHealth < 0) || (Constants.TimeForWave <= 0.5f)) {
+		else if ((Constants.PlayerHealth <= 0) || (Constants.TimeForWave <= 0.5f)) {
 			if (Constants.isGameOver == false) {
 				Constants.isGameOver = true;
 				GameOver ();
@@ -74,6 +75,7 @@ public class Level2GameControllerScript : MonoBehaviour {
 		Constants.PlayerHealth = Constants.playerTotalHealth;
 		Constants.isGameOver = false;
 		Constants.isGamePaused = false;
+		Constants.IsLevelCompleted = false;
 				
 		// The target is set after Start spawns soldiers, so it is 25 only once
 		// InitializeGameValues runs.
@@ -94,7 +96,7 @@ public class Level2GameControllerScript : MonoBehaviour {
 	public void EnemyDestroyed(){
 		NoOfEnemiesDestroyed++;
 		// A replacement is queued per kill while fewer than 25 have been spawned; the count rises
-		// only after the 10-second wait.
+		// when it is queued, not after the 10-second wait.
 		if (soldiercount < TargetNoOfLevelEnemies) {
 			StartCoroutine (CreateNewSoldier());			
 		}		
@@ -125,8 +127,7 @@ public class Level2GameControllerScript : MonoBehaviour {
 	}
 	public void GameReload(){
 		Constants.isGameOver = false;
-		// Reloads the Level1 scene, not this level.
-		Application.LoadLevel ("Level1");
+		Application.LoadLevel ("Level2");
 
 	}
 	public void GoToMainMenu(){
@@ -183,13 +184,13 @@ public class Level2GameControllerScript : MonoBehaviour {
 		GameOverLayer.SetActive (true);
 	}
 	IEnumerator CreateNewSoldier2(){		
+		soldiercount++;
 		yield return new WaitForSeconds(10f);	
 		GameObject clone = (GameObject)Instantiate(Soldier2prefab);
-		soldiercount++;
 	}
 	IEnumerator CreateNewSoldier(){		
+		soldiercount++;
 		yield return new WaitForSeconds(10f);	
 		GameObject	clone = (GameObject)Instantiate(SoldierPrefab);
-		soldiercount++;
 	}
 }
