@@ -104,7 +104,7 @@ namespace UnityEngine {
 		internal List<Component> components = new List<Component> ();
 		public string tag = "Untagged";
 		public Transform transform;
-		public bool activeSelf = true;
+		public bool activeSelf { get; private set; } = true;
 		public GameObject (string name) {
 			this.name = name;
 			transform = new Transform { gameObject = this };
