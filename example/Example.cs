@@ -37,7 +37,7 @@ public static class Example {
 			Transform cam = Camera.main.transform;
 			cam.rotation = Quaternion.LookRotation (new Vector3 (float.Parse (w [1]), float.Parse (w [2]), float.Parse (w [3])) - cam.position);
 		} else if (w.Length == 2 && w [0] == "wait") {
-			// At least one frame, so that a scene just loaded starts.
+			// At least one frame: "wait 0" steps a single frame.
 			for (int i = 0; i < Math.Max (1, Math.Round (float.Parse (w [1]) / Frame)); i++) {
 				Engine.Frame (Frame);
 				Settle ();
