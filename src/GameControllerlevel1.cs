@@ -159,10 +159,10 @@ public class GameControllerlevel1 : MonoBehaviour {
 		iTween.FadeTo (onScreenBlood, iTween.Hash ("alpha", 0, "oncompletetarget", gameObject, "delay", 0.6));
 	}
 	private Timer CreateTimer(float delay_){
-		GameObject _Timer110 = (GameObject)Instantiate(prefab_timer, Vector3.zero, Quaternion.identity);
-		Timer _Timer110Script = _Timer110.GetComponent<Timer>();
-		_Timer110Script.SetTimeDuration(delay_);
-		return _Timer110Script;
+		GameObject _timerObject = (GameObject)Instantiate(prefab_timer, Vector3.zero, Quaternion.identity);
+		Timer _timer = _timerObject.GetComponent<Timer>();
+		_timer.SetTimeDuration(delay_);
+		return _timer;
 	}
 	IEnumerator Levelcompletion(){
 
