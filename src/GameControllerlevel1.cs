@@ -196,10 +196,10 @@ public class GameControllerlevel1 : MonoBehaviour {
 	}
 	public void StartNewWaveAnimation()
 	{
-		GameObject _swingingTuber = GameObject.Find ("LevelCompleteLayer");
+		GameObject _levelCompleteLayer = GameObject.Find ("LevelCompleteLayer");
 		// StopGame runs on this object once the layer finishes sliding down, freezing play behind
 		// the completion screen.
-		iTween.MoveBy(_swingingTuber,iTween.Hash("y", -6f, "easeType", "easeInOutExpo", "loopType", "none" ,"delay",1.2f,"oncomplete", "StopGame","oncompletetarget",gameObject));
+		iTween.MoveBy(_levelCompleteLayer,iTween.Hash("y", -6f, "easeType", "easeInOutExpo", "loopType", "none" ,"delay",1.2f,"oncomplete", "StopGame","oncompletetarget",gameObject));
 	}
 	public void ContinueGamewithNewMission(){
 		Application.LoadLevel ("Level2");	

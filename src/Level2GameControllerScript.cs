@@ -163,9 +163,9 @@ public class Level2GameControllerScript : MonoBehaviour {
 	}
 	public void StartNewWaveAnimation()
 	{
-		GameObject _swingingTuber = GameObject.Find ("LevelCompleteLayer");
+		GameObject _levelCompleteLayer = GameObject.Find ("LevelCompleteLayer");
 		// When the completion layer finishes moving, StopGame freezes time on this object.
-		iTween.MoveBy(_swingingTuber,iTween.Hash("y", -6f, "easeType", "easeInOutExpo", "loopType", "none" ,"delay",1.2f,"oncomplete", "StopGame","oncompletetarget",gameObject));
+		iTween.MoveBy(_levelCompleteLayer,iTween.Hash("y", -6f, "easeType", "easeInOutExpo", "loopType", "none" ,"delay",1.2f,"oncomplete", "StopGame","oncompletetarget",gameObject));
 	}
 	public void ContinueGamewithNewMission(){
 		Application.LoadLevel ("Level3");	
