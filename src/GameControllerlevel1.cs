@@ -183,13 +183,13 @@ public class GameControllerlevel1 : MonoBehaviour {
 
 		soldiercount++;
 		yield return new WaitForSeconds(10f);	
-		GameObject clone = (GameObject)Instantiate(Soldier2prefab);
+		Instantiate(Soldier2prefab);
 		}
 	IEnumerator CreateNewSoldier(){
 
 		soldiercount++;
 		yield return new WaitForSeconds(10f);	
-		GameObject	clone = (GameObject)Instantiate(SoldierPrefab);
+		Instantiate(SoldierPrefab);
 	}
 	void StartNewLevel(){
 		StartNewWaveAnimation ();

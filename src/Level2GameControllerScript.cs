@@ -34,8 +34,8 @@ public class Level2GameControllerScript : MonoBehaviour {
 		Constants.LevelCount = 2;
 		// These two spawns plus those already in the scene make up the starting count of 2 in
 		// soldiercount.
-		GameObject clone = (GameObject)Instantiate(SoldierPrefab);
-		GameObject clone2 = (GameObject)Instantiate(Soldier2prefab);
+		Instantiate(SoldierPrefab);
+		Instantiate(Soldier2prefab);
 		Time.timeScale = 1f;
 		onScreenBlood.SetActive(false);
 		BloodScreenTimer = CreateTimer (3f);
@@ -186,11 +186,11 @@ public class Level2GameControllerScript : MonoBehaviour {
 	IEnumerator CreateNewSoldier2(){		
 		soldiercount++;
 		yield return new WaitForSeconds(10f);	
-		GameObject clone = (GameObject)Instantiate(Soldier2prefab);
+		Instantiate(Soldier2prefab);
 	}
 	IEnumerator CreateNewSoldier(){		
 		soldiercount++;
 		yield return new WaitForSeconds(10f);	
-		GameObject	clone = (GameObject)Instantiate(SoldierPrefab);
+		Instantiate(SoldierPrefab);
 	}
 }
