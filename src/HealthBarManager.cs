@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class HealthBarManager : MonoBehaviour {
 	private Renderer renderer;
-	private ENEMY_TYPE eneyTYpe;
+	private ENEMY_TYPE enemyType;
 
 	// Use this for initialization
 	void Start () {
@@ -26,7 +26,7 @@ public class HealthBarManager : MonoBehaviour {
 		}
 	}
 	void ManageHealthBarSoldierBullet(){
-		eneyTYpe = ENEMY_TYPE.ENEMY_SOLDIER;
+		enemyType = ENEMY_TYPE.ENEMY_SOLDIER;
 		ManageHealthBar ();
 	}
 	public void ManageHealthBar(){
@@ -35,8 +35,8 @@ public class HealthBarManager : MonoBehaviour {
 		// Loss is a fraction of full width, e.g. a factor of 10 against 100 health removes 0.1 per
 		// hit.
 		_healthLoss=(Constants.SoldierBulletHitPlayerHealthFactor / Constants.playerTotalHealth);
-		// The bool cast checks whether the Unity object still exists before touching it.
-		if ((bool)gameObject) {
+		// A destroyed Unity object tests false, so this checks that it still exists before touching it.
+		if (gameObject) {
 			if (Constants.isGameOver == false) {
 					
 				gameObject.transform.localScale +=  new Vector3 (-_healthLoss, 0f, 0f);
