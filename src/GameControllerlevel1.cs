@@ -94,13 +94,13 @@ public class GameControllerlevel1 : MonoBehaviour {
 	/// </summary>
 	void OnEnable(){
 		EventBroadcaster.EnemySoldierDestroyedEventMsg += EnemyDestroyed;
-		EventBroadcaster.EnemySoldier2DestroyedEventMsg += EnemyDestroyed1;
+		EventBroadcaster.EnemySoldier2DestroyedEventMsg += EnemySoldier2Destroyed;
 	
 	}
 
 	void OnDisable(){
 		EventBroadcaster.EnemySoldierDestroyedEventMsg -= EnemyDestroyed;
-		EventBroadcaster.EnemySoldier2DestroyedEventMsg -= EnemyDestroyed1;
+		EventBroadcaster.EnemySoldier2DestroyedEventMsg -= EnemySoldier2Destroyed;
 	}
 
 	/// <summary>
@@ -116,7 +116,7 @@ public class GameControllerlevel1 : MonoBehaviour {
 		Debug.Log ("Enemies Destroyed  =" + NoOfEnemiesDestroyed);
 	
 	}
-	public void EnemyDestroyed1(){
+	public void EnemySoldier2Destroyed(){
 
 		NoOfEnemiesDestroyed++;
 		if (soldiercount < TargetNoOfLevelEnemies) {

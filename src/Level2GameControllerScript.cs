@@ -84,13 +84,13 @@ public class Level2GameControllerScript : MonoBehaviour {
 	}
 	void OnEnable(){
 		EventBroadcaster.EnemySoldierDestroyedEventMsg += EnemyDestroyed;
-		EventBroadcaster.EnemySoldier2DestroyedEventMsg += EnemyDestroyed1;
+		EventBroadcaster.EnemySoldier2DestroyedEventMsg += EnemySoldier2Destroyed;
 		
 	}
 	
 	void OnDisable(){
 		EventBroadcaster.EnemySoldierDestroyedEventMsg -= EnemyDestroyed;
-		EventBroadcaster.EnemySoldier2DestroyedEventMsg -= EnemyDestroyed1;
+		EventBroadcaster.EnemySoldier2DestroyedEventMsg -= EnemySoldier2Destroyed;
 	}
 	
 	public void EnemyDestroyed(){
@@ -103,7 +103,7 @@ public class Level2GameControllerScript : MonoBehaviour {
 		Debug.Log ("Enemies Destroyed  =" + NoOfEnemiesDestroyed);
 		
 	}
-	public void EnemyDestroyed1(){
+	public void EnemySoldier2Destroyed(){
 		
 		NoOfEnemiesDestroyed++;
 		if (soldiercount < TargetNoOfLevelEnemies) {
