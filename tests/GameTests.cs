@@ -36,7 +36,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J1_J6_GameOverAtZeroHealthHidesTheBarOnTheNextHit () {
+	public void GameOverAtZeroHealthHidesTheBarOnTheNextHit () {
 		int ads = LeadBoltWrapper.InterstitialsRequested;
 		Play ("Level1", "wait 1", Wall, "fire", "wait 4.5");
 		Assert.Equal (0.8f, Find ("HealthBar").transform.localScale.x, 3);
@@ -52,7 +52,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J6_TheWaveClockRunningOutEndsTheGame () {
+	public void TheWaveClockRunningOutEndsTheGame () {
 		Play ("Level1", "wait 239");
 		Assert.False (Constants.isGameOver);
 		Play (null, "wait 1");
@@ -61,7 +61,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J2_Level1StartsClean () {
+	public void Level1StartsClean () {
 		Constants.IsLevelCompleted = Constants.isGameOver = Constants.isGamePaused = true;
 		Constants.PlayerHealth = 0;
 		string status = Play ("Level1");
@@ -73,7 +73,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J3_AKillIsCountedAndItsTypeReplaced () {
+	public void AKillIsCountedAndItsTypeReplaced () {
 		Assert.Contains ("kills 1/10", Play ("Level1", "wait 1", FighterBody, "fire", "wait 5.1"));
 		Assert.Equal (0, Soldiers ("EnemySoldier1"));
 		Play (null, "wait 4.8");
@@ -98,7 +98,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J4_BloodFlashesAtMostOnceIn3SecondsBelowHalfHealthAndNotInSlowMotion () {
+	public void BloodFlashesAtMostOnceIn3SecondsBelowHalfHealthAndNotInSlowMotion () {
 		Play ("Level1", "wait 1", Wall, "fire");
 		Assert.Equal (0, Flashes (11.5f));
 		Assert.Equal (3, Flashes (7.9f));
@@ -107,7 +107,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J5_ClearingLevel1UnlocksLevel2OnceAndLevel2CompletesAfterIt () {
+	public void ClearingLevel1UnlocksLevel2OnceAndLevel2CompletesAfterIt () {
 		PlayerPrefs.SetInt (Constants.PLAYER_PREF_LEVELS_UNLOCKED, 0);
 		int ads = LeadBoltWrapper.InterstitialsRequested;
 		Clear ("Level1", 10);
@@ -123,7 +123,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J7_PauseFreezesTheGameAndResumeRestoresIt () {
+	public void PauseFreezesTheGameAndResumeRestoresIt () {
 		int ads = LeadBoltWrapper.InterstitialsRequested;
 		Play ("Level1", "pause", "wait 2");
 		Assert.Equal (ads + 1, LeadBoltWrapper.InterstitialsRequested);
@@ -136,7 +136,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J8_ButtonsLoadTheirScenes () {
+	public void ButtonsLoadTheirScenes () {
 		Assert.StartsWith ("Level1 | kills 0/10", Play ("Level1", "wait 1", "retry"));
 		Assert.Equal ("MainMenuScene loaded (not part of this code)", Play ("Level1", "menu"));
 		Assert.StartsWith ("Level2", Play ("Level1", "next"));
@@ -145,7 +145,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J9_Level2StartsWithBothSoldiersFiring () {
+	public void Level2StartsWithBothSoldiersFiring () {
 		Assert.Contains ("kills 0/25 | health 100 | wave 300.0 s", Play ("Level2"));
 		Assert.Equal (1, Soldiers ("EnemySoldier1"));
 		Assert.Equal (1, Soldiers ("EnemySoldier"));
@@ -158,7 +158,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J10_FireLeavesAShotOnceASecondWithItsSoundsAndBolt () {
+	public void FireLeavesAShotOnceASecondWithItsSoundsAndBolt () {
 		Play ("Level1", "wait 1", Wall, "fire");
 		List<AudioClip> played = Find ("SoundManager").GetComponent<AudioSource> ().played;
 		Assert.Equal (1, PlayerPrefs.GetInt (Constants.PLAYER_PREF_FIRINGSTART));
@@ -175,7 +175,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J11_HeadKillsSlowTimeAndTurnOnOneOfThreeKillCameras () {
+	public void HeadKillsSlowTimeAndTurnOnOneOfThreeKillCameras () {
 		var cameras = new HashSet<string> ();
 		for (int i = 0; i < 40; i++) {
 			Play ("Level1", "wait 1", FighterHead, "fire");
@@ -196,7 +196,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J11_BodyKillsStayFiveSecondsAndAreNotKilledTwice () {
+	public void BodyKillsStayFiveSecondsAndAreNotKilledTwice () {
 		Play ("Level1", "wait 1", Soldier2Body, "fire");
 		Assert.Equal (0, Soldiers ("Hole"));
 		Play (null, "wait 1.1", "fire", "wait 3.8");
@@ -207,7 +207,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J11_AMissLeavesTwoHolesForThreeSeconds () {
+	public void AMissLeavesTwoHolesForThreeSeconds () {
 		Assert.Contains ("kills 0/10 |", Play ("Level1", "wait 1", Wall, "fire", "wait 2.9"));
 		Assert.Equal (2, Soldiers ("Hole"));
 		Play (null, "wait 0.2");
@@ -215,7 +215,7 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void J12_SoldiersHitThePlayerOnceFiringStartsAndNotOnceDead () {
+	public void SoldiersHitThePlayerOnceFiringStartsAndNotOnceDead () {
 		Play ("Level1", "wait 6");
 		Assert.Equal (100f, Constants.PlayerHealth);
 		Play ("Level1", "wait 1", Wall, "fire", "wait 4.5", FighterBody, "fire", "wait 4");
